@@ -8,27 +8,27 @@ public static class Load {
   // 
   // Error at line %d col %d: <message> 
   //
-  public static LogoRep.prog load(string text) {
+  public static LogoRep.Script load(string text) {
     // The lexbuf is created outside the try so its position can still be read when the parser or
     // lexer throws.
     var lexbuf = LexBuffer<char>.FromString(text);
     try {
-      return (LogoRep.prog)LogoParser.tables().Interpret(new TokenReader(), lexbuf, 0);
+      return (LogoRep.Script)LogoParser.tables().Interpret(new TokenReader(), lexbuf, 0);
     }
     catch (Exception e) {
       // StartPos is the start of the token being read when the failure happened, not necessarily
       // the exact offending character.
       var pos = lexbuf.StartPos;
-      var format = PrintfModule.PrintFormatToStringThen<LogoRep.prog, FSharpFunc<int, FSharpFunc<int, FSharpFunc<string, LogoRep.prog>>>>(
+      var format = PrintfModule.PrintFormatToStringThen<LogoRep.Script, FSharpFunc<int, FSharpFunc<int, FSharpFunc<string, LogoRep.Script>>>>(
         new ThrowLoadError(),
         new PrintfFormat<
-            FSharpFunc<int, FSharpFunc<int, FSharpFunc<string, LogoRep.prog>>>, 
-            Unit, string, LogoRep.prog, 
+            FSharpFunc<int, FSharpFunc<int, FSharpFunc<string, LogoRep.Script>>>, 
+            Unit, string, LogoRep.Script, 
             Tuple<int, int, string>>("Error at line %d col %d: %s"));
       // The column is the character offset from the start of the line, pos_cnum - pos_bol. For
       // example, pos_cnum 57 and pos_bol 50 give col 7. The formatter's continuation always
       // throws, so this call never returns a prog.
-      return FSharpFunc<int, int>.InvokeFast<string, LogoRep.prog>(
+      return FSharpFunc<int, int>.InvokeFast<string, LogoRep.Script>(
         new CurriedIntStringWrapper(format), pos.pos_lnum, pos.pos_cnum - pos.pos_bol, e.Message);
     }
   }
@@ -49,35 +49,35 @@ public static class Load {
   /// Continuation for the formatted load error, so the formatted message is thrown rather than
   /// returned.
   /// </summary>
-  internal class ThrowLoadError : FSharpFunc<string, LogoRep.prog> {
+  internal class ThrowLoadError : FSharpFunc<string, LogoRep.Script> {
     internal ThrowLoadError() {
     }
 
-    public override LogoRep.prog Invoke(string message) {
+    public override LogoRep.Script Invoke(string message) {
       throw new Exception(message);
     }
   }
 
-  internal class StringFuncWrapper : FSharpFunc<string, LogoRep.prog> {
-    public FSharpFunc<string, LogoRep.prog> Wrapped;
+  internal class StringFuncWrapper : FSharpFunc<string, LogoRep.Script> {
+    public FSharpFunc<string, LogoRep.Script> Wrapped;
 
-    internal StringFuncWrapper(FSharpFunc<string, LogoRep.prog> wrapped) {
+    internal StringFuncWrapper(FSharpFunc<string, LogoRep.Script> wrapped) {
       this.Wrapped = wrapped;
     }
 
-    public override LogoRep.prog Invoke(string value) {
+    public override LogoRep.Script Invoke(string value) {
       return Wrapped.Invoke(value);
     }
   }
 
-  internal class IntStringFuncWrapper : FSharpFunc<int, FSharpFunc<string, LogoRep.prog>> {
-    public FSharpFunc<int, FSharpFunc<string, LogoRep.prog>> Wrapped;
+  internal class IntStringFuncWrapper : FSharpFunc<int, FSharpFunc<string, LogoRep.Script>> {
+    public FSharpFunc<int, FSharpFunc<string, LogoRep.Script>> Wrapped;
 
-    internal IntStringFuncWrapper(FSharpFunc<int, FSharpFunc<string, LogoRep.prog>> wrapped) {
+    internal IntStringFuncWrapper(FSharpFunc<int, FSharpFunc<string, LogoRep.Script>> wrapped) {
       this.Wrapped = wrapped;
     }
 
-    public override FSharpFunc<string, LogoRep.prog> Invoke(int value) {
+    public override FSharpFunc<string, LogoRep.Script> Invoke(int value) {
       var next = Wrapped.Invoke(value);
       return new StringFuncWrapper(next);
     }
@@ -87,14 +87,14 @@ public static class Load {
   /// The three wrappers below pass the line, column and message arguments one at a time to the
   /// curried formatter.
   /// </summary>
-  internal class CurriedIntStringWrapper : FSharpFunc<int, FSharpFunc<int, FSharpFunc<string, LogoRep.prog>>> {
-    public FSharpFunc<int, FSharpFunc<int, FSharpFunc<string, LogoRep.prog>>> Wrapped;
+  internal class CurriedIntStringWrapper : FSharpFunc<int, FSharpFunc<int, FSharpFunc<string, LogoRep.Script>>> {
+    public FSharpFunc<int, FSharpFunc<int, FSharpFunc<string, LogoRep.Script>>> Wrapped;
 
-    internal CurriedIntStringWrapper(FSharpFunc<int, FSharpFunc<int, FSharpFunc<string, LogoRep.prog>>> wrapped) {
+    internal CurriedIntStringWrapper(FSharpFunc<int, FSharpFunc<int, FSharpFunc<string, LogoRep.Script>>> wrapped) {
       this.Wrapped = wrapped;
     }
 
-    public override FSharpFunc<int, FSharpFunc<string, LogoRep.prog>> Invoke(int value) {
+    public override FSharpFunc<int, FSharpFunc<string, LogoRep.Script>> Invoke(int value) {
       var next = Wrapped.Invoke(value);
       return new IntStringFuncWrapper(next);
     }

@@ -164,6 +164,212 @@ public static partial class LogoRep {
       return this.CompareTo((Expr) obj);
     }
 
+    /// <summary>
+    /// Same ordering as CompareTo(Expr), but the caller's comparer is handed down to the children.
+    /// </summary>
+    public int CompareTo(object obj, IComparer comp) {
+      Expr obj1 = (Expr) obj;
+      if (this != null) {
+        if ((Expr) obj != null) {
+          int tag = this._tag;
+          int num = obj1._tag;
+          if (tag == num) {
+            switch (this.Tag) {
+              case 0:
+              default: {
+                int num1 = ((Expr.Int) this).item;
+                int num2 = ((Expr.Int) obj1).item;
+                if (num1 < num2) {
+                  return -1;
+                }
+
+                return num1 > num2 ? 1 : 0;
+              }
+              case 1: {
+                int num1 = ((Expr.Var) this).item;
+                int num2 = ((Expr.Var) obj1).item;
+                if (num1 < num2) {
+                  return -1;
+                }
+
+                return num1 > num2 ? 1 : 0;
+              }
+              case 2: {
+                Expr.Plus plus = (Expr.Plus) this;
+                Expr.Plus plus1 = (Expr.Plus) obj1;
+                int num1 = plus.item1.CompareTo((object) plus1.item1, comp);
+                if (num1 != 0) {
+                  return num1;
+                }
+
+                return plus.item2.CompareTo((object) plus1.item2, comp);
+              }
+              case 3: {
+                Expr.Minus minus = (Expr.Minus) this;
+                Expr.Minus minus1 = (Expr.Minus) obj1;
+                int num1 = minus.item1.CompareTo((object) minus1.item1, comp);
+                if (num1 != 0) {
+                  return num1;
+                }
+
+                return minus.item2.CompareTo((object) minus1.item2, comp);
+              }
+              case 4: {
+                Expr.Mul mul = (Expr.Mul) this;
+                Expr.Mul mul1 = (Expr.Mul) obj1;
+                int num1 = mul.item1.CompareTo((object) mul1.item1, comp);
+                if (num1 != 0) {
+                  return num1;
+                }
+
+                return mul.item2.CompareTo((object) mul1.item2, comp);
+              }
+              case 5: {
+                Expr.Div div = (Expr.Div) this;
+                Expr.Div div1 = (Expr.Div) obj1;
+                int num1 = div.item1.CompareTo((object) div1.item1, comp);
+                if (num1 != 0) {
+                  return num1;
+                }
+
+                return div.item2.CompareTo((object) div1.item2, comp);
+              }
+            }
+          }
+
+          return tag - num;
+        }
+
+        return 1;
+      }
+
+      if ((Expr) obj != null) {
+        return -1;
+      }
+
+      return 0;
+    }
+
+    /// <summary>
+    /// Structural equality with the caller's comparer passed to every child. Different cases are
+    /// never equal.
+    /// </summary>
+    public bool Equals(object obj, IEqualityComparer comp) {
+      if (this != null) {
+        Expr expr = obj as Expr;
+        if (expr != null) {
+          int tag = this._tag;
+          int num = expr._tag;
+          if (tag == num) {
+            switch (this.Tag) {
+              case 0:
+              default:
+                return ((Expr.Int) this).item == ((Expr.Int) expr).item;
+              case 1:
+                return ((Expr.Var) this).item == ((Expr.Var) expr).item;
+              case 2: {
+                Expr.Plus plus = (Expr.Plus) this;
+                Expr.Plus plus1 = (Expr.Plus) expr;
+                if (plus.item1.Equals((object) plus1.item1, comp))
+                  return plus.item2.Equals((object) plus1.item2, comp);
+
+                return false;
+              }
+              case 3: {
+                Expr.Minus minus = (Expr.Minus) this;
+                Expr.Minus minus1 = (Expr.Minus) expr;
+                if (minus.item1.Equals((object) minus1.item1, comp))
+                  return minus.item2.Equals((object) minus1.item2, comp);
+
+                return false;
+              }
+              case 4: {
+                Expr.Mul mul = (Expr.Mul) this;
+                Expr.Mul mul1 = (Expr.Mul) expr;
+                if (mul.item1.Equals((object) mul1.item1, comp))
+                  return mul.item2.Equals((object) mul1.item2, comp);
+
+                return false;
+              }
+              case 5: {
+                Expr.Div div = (Expr.Div) this;
+                Expr.Div div1 = (Expr.Div) expr;
+                if (div.item1.Equals((object) div1.item1, comp))
+                  return div.item2.Equals((object) div1.item2, comp);
+
+                return false;
+              }
+            }
+          }
+
+          return false;
+        }
+
+        return false;
+      }
+
+      return obj == null;
+    }
+
+    /// <summary>
+    /// Typed equality: same case, and the items equal left to right.
+    /// </summary>
+    public bool Equals(Expr obj) {
+      if (this != null) {
+        if (obj != null) {
+          int tag = this._tag;
+          int num = obj._tag;
+          if (tag == num) {
+            switch (this.Tag) {
+              case 0:
+              default:
+                return ((Expr.Int) this).item == ((Expr.Int) obj).item;
+              case 1:
+                return ((Expr.Var) this).item == ((Expr.Var) obj).item;
+              case 2: {
+                Expr.Plus plus = (Expr.Plus) this;
+                Expr.Plus plus1 = (Expr.Plus) obj;
+                if (plus.item1.Equals(plus1.item1))
+                  return plus.item2.Equals(plus1.item2);
+
+                return false;
+              }
+              case 3: {
+                Expr.Minus minus = (Expr.Minus) this;
+                Expr.Minus minus1 = (Expr.Minus) obj;
+                if (minus.item1.Equals(minus1.item1))
+                  return minus.item2.Equals(minus1.item2);
+
+                return false;
+              }
+              case 4: {
+                Expr.Mul mul = (Expr.Mul) this;
+                Expr.Mul mul1 = (Expr.Mul) obj;
+                if (mul.item1.Equals(mul1.item1))
+                  return mul.item2.Equals(mul1.item2);
+
+                return false;
+              }
+              case 5: {
+                Expr.Div div = (Expr.Div) this;
+                Expr.Div div1 = (Expr.Div) obj;
+                if (div.item1.Equals(div1.item1))
+                  return div.item2.Equals(div1.item2);
+
+                return false;
+              }
+            }
+          }
+
+          return false;
+        }
+
+        return false;
+      }
+
+      return obj == null;
+    }
+
     public int GetHashCode(IEqualityComparer comp) {
       if (this != null) {
         int tag = 0;

@@ -102,6 +102,14 @@ public static partial class Serve
   ", link, prog, steps);
     }
 
+    static void send_page(HttpListenerResponse response, string content, byte[] bytes)
+    {
+        response.ContentType = content;
+        response.ContentLength64 = bytes.Length;
+        response.OutputStream.Write(bytes, 0, bytes.Length);
+        response.Close();
+    }
+
     static Action<string> CreateHtmlWriter(HttpListenerResponse response, string content)
     {
         return str => send_page(response, content, Encoding.UTF8.GetBytes(str));
@@ -199,7 +207,8 @@ public static partial class Serve
             listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
             foreach (IPAddress address in Dns.GetHostEntry(Dns.GetHostName()).AddressList)
             {
-                listener.Prefixes.Add(string.Format("http://{0}:{1}/", address, port));
+                if (address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork)
+                    listener.Prefixes.Add(string.Format("http://{0}:{1}/", address, port));
             }
             listener.Start();
             while (true)

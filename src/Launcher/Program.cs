@@ -1,0 +1,10 @@
+namespace Launcher
+{
+    internal static class Program
+    {
+        public static void Main()
+        {
+            ProgramEntry.Run();
+        }
+    }
+}
