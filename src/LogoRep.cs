@@ -312,62 +312,11 @@ public static partial class LogoRep {
     }
 
     /// <summary>
-    /// Typed equality: same case, and the items equal left to right.
+    /// Typed equality: same case, and the items equal left to right. The items are ints and Exprs
+    /// only, so F#'s equality comparer gives the same answer as the comparer-free form.
     /// </summary>
     public bool Equals(Expr obj) {
-      if (this != null) {
-        if (obj != null) {
-          int tag = this._tag;
-          int num = obj._tag;
-          if (tag == num) {
-            switch (this.Tag) {
-              case 0:
-              default:
-                return ((Expr.Int) this).item == ((Expr.Int) obj).item;
-              case 1:
-                return ((Expr.Var) this).item == ((Expr.Var) obj).item;
-              case 2: {
-                Expr.Plus plus = (Expr.Plus) this;
-                Expr.Plus plus1 = (Expr.Plus) obj;
-                if (plus.item1.Equals(plus1.item1))
-                  return plus.item2.Equals(plus1.item2);
-
-                return false;
-              }
-              case 3: {
-                Expr.Minus minus = (Expr.Minus) this;
-                Expr.Minus minus1 = (Expr.Minus) obj;
-                if (minus.item1.Equals(minus1.item1))
-                  return minus.item2.Equals(minus1.item2);
-
-                return false;
-              }
-              case 4: {
-                Expr.Mul mul = (Expr.Mul) this;
-                Expr.Mul mul1 = (Expr.Mul) obj;
-                if (mul.item1.Equals(mul1.item1))
-                  return mul.item2.Equals(mul1.item2);
-
-                return false;
-              }
-              case 5: {
-                Expr.Div div = (Expr.Div) this;
-                Expr.Div div1 = (Expr.Div) obj;
-                if (div.item1.Equals(div1.item1))
-                  return div.item2.Equals(div1.item2);
-
-                return false;
-              }
-            }
-          }
-
-          return false;
-        }
-
-        return false;
-      }
-
-      return obj == null;
+      return this.Equals((object) obj, LanguagePrimitives.GenericEqualityComparer);
     }
 
     public int GetHashCode(IEqualityComparer comp) {
