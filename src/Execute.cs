@@ -256,7 +256,7 @@ public static partial class Execute {
       // pixels.
       graphics.Clear(Color.White);
       var simulation = new Simulation(prog, methods, graphics);
-      simulation.start(steps);
+      using (simulation.pen) simulation.start(steps);
       bitmap.Save(stream, ImageFormat.Png);
     }
   }

@@ -156,13 +156,13 @@ public static partial class Serve
         {
             var query = request.QueryString;
             string prog = query["prog"];
-            int steps = int.Parse(query["steps"]);
             HttpListenerResponse response2 = response;
             string content = "image/png";
             HttpListenerResponse response1 = response2;
             byte[] buffer;
             try
             {
+                int steps = int.Parse(query["steps"]);
                 using (MemoryStream m = new MemoryStream())
                 {
                     Execute.draw(Load.load(prog), steps, m);

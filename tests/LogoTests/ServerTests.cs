@@ -51,6 +51,10 @@ public class ServerTests {
     var picture = ExecuteTests.Picture(error.Content.ReadAsByteArrayAsync().Result);
     Assert.Equal(700, picture.Width);
     Assert.False(ExecuteTests.Inked(picture, 350, 350));
+    var noSteps = Get("simulate?prog=forward(10)");
+    Assert.Equal("image/png", noSteps.Content.Headers.ContentType.MediaType);
+    Assert.False(ExecuteTests.Inked(ExecuteTests.Picture(noSteps.Content.ReadAsByteArrayAsync().Result), 350, 345));
+    Assert.Equal(HttpStatusCode.OK, Get("").StatusCode);
   }
 
   [Fact]
