@@ -31,13 +31,12 @@ namespace Launcher
         public static void Run()
         {
             CommandLineArgs = Environment.GetCommandLineArgs();
-            string[] com = Main.Arguments;
-            if (com != null && com.Length == 3)
+            string[] args = Main.Arguments;
+            if (args != null && args.Length == 3)
             {
-                if (string.Equals(com[1], "-p"))
+                if (string.Equals(args[1], "-p"))
                 {
-                    string a = com[2];
-                    Serve.serve(int.Parse(a));
+                    Serve.serve(int.Parse(args[2]));
                 }
                 else
                 {
@@ -46,17 +45,14 @@ namespace Launcher
                     Environment.Exit(1);
                 }
             }
-            else if (com != null && com.Length == 4)
+            else if (args != null && args.Length == 4)
             {
-                string a = com[2];
-                string b = com[3];
-                string c = com[1];
                 try
                 {
                     Execute.draw_to_file(
-                        Load.load(System.IO.File.ReadAllText(c, Encoding.ASCII)),
-                        int.Parse(a),
-                        b);
+                        Load.load(File.ReadAllText(args[1], Encoding.ASCII)),
+                        int.Parse(args[2]),
+                        args[3]);
                 }
                 catch (Exception exc)
                 {
@@ -116,8 +112,7 @@ public static partial class Serve
     }
 
     static void RenderIndex(HttpListenerRequest request,
-                            HttpListenerResponse response,
-                            Unit unitVar)
+                            HttpListenerResponse response)
     {
         var query = request.QueryString;
         string prog = query["prog"];
@@ -132,9 +127,8 @@ public static partial class Serve
             steps = 0;
         }
         string link = "";
-        string pressed;
-        if (!((pressed = query["prev"]) == null) && steps > 0) steps -= 1;
-        if (!((pressed = query["next"]) == null)) steps += 1;
+        if (!(query["prev"] == null) && steps > 0) steps -= 1;
+        if (!(query["next"] == null)) steps += 1;
         if (!(query["prev"] == null) || !(query["next"] == null) || !(query["go"] == null))
         {
             link = string.Format("<img src='simulate?prog={0}&steps={1}' alt='Krunimírův výtvor' border=1>",
@@ -150,15 +144,12 @@ public static partial class Serve
         string path = request.Url.AbsolutePath;
         if (string.Equals(path, "/"))
         {
-            RenderIndex(request, response, null);
+            RenderIndex(request, response);
         }
         else if (string.Equals(path, "/simulate"))
         {
             var query = request.QueryString;
             string prog = query["prog"];
-            HttpListenerResponse response2 = response;
-            string content = "image/png";
-            HttpListenerResponse response1 = response2;
             byte[] buffer;
             try
             {
@@ -178,18 +169,18 @@ public static partial class Serve
                         graphics.Clear(Color.White);
                         graphics.DrawString(
                             "There was an error: " + exc.Message,
-                            System.Drawing.SystemFonts.DefaultFont,
-                            System.Drawing.Brushes.Red,
-                            new System.Drawing.RectangleF(0, 0, 700, 700));
+                            SystemFonts.DefaultFont,
+                            Brushes.Red,
+                            new RectangleF(0, 0, 700, 700));
                         using (MemoryStream m2 = new MemoryStream())
                         {
-                            bitmap.Save(m2, System.Drawing.Imaging.ImageFormat.Png);
+                            bitmap.Save(m2, ImageFormat.Png);
                             buffer = m2.ToArray();
                         }
                     }
                 }
             }
-            send_page(response1, content, buffer);
+            send_page(response, "image/png", buffer);
         }
         else
         {
