@@ -9,9 +9,9 @@ using Microsoft.FSharp.Text.Parsing;
 
 public static class LogoLexer
 {
-    public static string lexeme(Microsoft.FSharp.Text.Lexing.LexBuffer<char> arg00)
+    public static string lexeme(LexBuffer<char> lexbuf)
     {
-        return Microsoft.FSharp.Text.Lexing.LexBuffer<char>.LexemeString(arg00);
+        return LexBuffer<char>.LexemeString(lexbuf);
     }
 
     public static ushort[][] trans
@@ -46,7 +46,7 @@ public static class LogoLexer
         while(true) { }
     }
 
-    public static LogoParser.token token(Microsoft.FSharp.Text.Lexing.LexBuffer<char> lexbuf)
+    public static LogoParser.token token(LexBuffer<char> lexbuf)
     {
         return _fslex_token(0, lexbuf);
     }
@@ -55,7 +55,7 @@ public static class LogoLexer
     /// Runs the lexer automaton until an action yields a token. Actions 0 and 1 consume input
     /// without producing a token and restart from state 0.
     /// </summary>
-    public static LogoParser.token _fslex_token(int _fslex_state, Microsoft.FSharp.Text.Lexing.LexBuffer<char> lexbuf)
+    public static LogoParser.token _fslex_token(int _fslex_state, LexBuffer<char> lexbuf)
     {
         while(true)
         {
@@ -111,21 +111,21 @@ public static class LogoLexer
                 case 19:
                     return LogoParser.token.DEFINE;
                 case 20:
-                    return LogoParser.token.NewID(Microsoft.FSharp.Text.Lexing.LexBuffer<char>.LexemeString(lexbuf));
+                    return LogoParser.token.NewID(LexBuffer<char>.LexemeString(lexbuf));
                 case 21:
                     // int.Parse throws OverflowException when a literal does not fit in an int.
                     // Load reports that as a parse error at the current position.
-                    return LogoParser.token.NewINT(int.Parse(Microsoft.FSharp.Text.Lexing.LexBuffer<char>.LexemeString(lexbuf)));
+                    return LogoParser.token.NewINT(int.Parse(LexBuffer<char>.LexemeString(lexbuf)));
                 case 22:
                     return LogoParser.token.EOF;
                 case 23:
                     // Input not matched by any other rule raises "Unrecognized input '...'"
                     // through ThrowLexError, which always throws.
-                    return Microsoft.FSharp.Core.PrintfModule.PrintFormatToStringThen<LogoParser.token, Microsoft.FSharp.Core.FSharpFunc<string, LogoParser.token>>(new ThrowLexError(), new Microsoft.FSharp.Core.PrintfFormat<Microsoft.FSharp.Core.FSharpFunc<string, LogoParser.token>, Microsoft.FSharp.Core.Unit, string, LogoParser.token, string>("Unrecognized input '%s'")).Invoke(Microsoft.FSharp.Text.Lexing.LexBuffer<char>.LexemeString(lexbuf));
+                    return PrintfModule.PrintFormatToStringThen<LogoParser.token, FSharpFunc<string, LogoParser.token>>(new ThrowLexError(), new PrintfFormat<FSharpFunc<string, LogoParser.token>, Unit, string, LogoParser.token, string>("Unrecognized input '%s'")).Invoke(LexBuffer<char>.LexemeString(lexbuf));
                 default:
                 {
                     // Reached only when the tables return an action number with no case above.
-                    throw new System.Exception("token");
+                    throw new Exception("token");
                 }
             }
         }
