@@ -14,7 +14,7 @@ public static partial class Execute {
   /// argument stack compared through the supplied comparer. A null or non-state object is never
   /// equal.
   /// </summary>
-  internal static bool StateEquals(state @this, object obj, IEqualityComparer comp, Unit unitVar) {
+  internal static bool StateEquals(state @this, object obj, IEqualityComparer comp) {
     var other = obj as state;
     return other != null &&
       (@this.XCoordinate == other.XCoordinate) &&
@@ -29,7 +29,7 @@ public static partial class Execute {
   /// <summary>
   /// The fields that StateEquals compares, each under default equality.
   /// </summary>
-  internal static bool StateFieldsEqual(state @this, state other, Unit unitVar) {
+  internal static bool StateFieldsEqual(state @this, state other) {
     return
       (@this.XCoordinate == other.XCoordinate) &&
       (@this.YCoordinate == other.YCoordinate) &&
@@ -95,11 +95,11 @@ public static partial class Execute {
     }
 
     public bool Equals(object obj, IEqualityComparer comp) {
-      return StateEquals(this, obj, comp, null);
+      return StateEquals(this, obj, comp);
     }
 
     public bool Equals(state obj) {
-      return obj != null && StateFieldsEqual(this, obj, null);
+      return obj != null && StateFieldsEqual(this, obj);
     }
 
     public sealed override bool Equals(object obj) {
@@ -245,13 +245,12 @@ public static partial class Execute {
   /// Renders the program onto a 700x700 white bitmap and writes it to stream as PNG. The stream
   /// stays open and is owned by the caller.
   /// </summary>
-  public static void draw(LogoRep.Script _arg1, int steps, Stream stream) {
-    var prog = _arg1.item1;
-    var methods = _arg1.item2;
+  public static void draw(LogoRep.Script script, int steps, Stream stream) {
+    var prog = script.item1;
+    var methods = script.item2;
 
     using (var bitmap = new Bitmap(700, 700, PixelFormat.Format24bppRgb))
-    using (var graphics = Graphics.FromImage(bitmap))
-    using (var pen = new Pen(Color.Black)) {    
+    using (var graphics = Graphics.FromImage(bitmap)) {
       // Clearing has to come before the simulation, or the drawing would sit on uninitialised
       // pixels.
       graphics.Clear(Color.White);

@@ -138,7 +138,7 @@ public static partial class LogoRep {
           if (tag == num) {
             // The tags match here, so CompareSameTag may cast obj to this value's case subclass.
             // Called with different tags, that cast would throw.
-            return LogoRep.CompareSameTag(this, obj, null);
+            return LogoRep.CompareSameTag(this, obj);
           }
 
           // Values of different cases order by tag alone: Int < Var < Plus < Minus < Mul < Div,
@@ -2143,10 +2143,9 @@ public static partial class LogoRep {
 
   /// <summary>
   /// Precondition: both arguments are non-null and have the same tag, otherwise the cast of obj
-  /// throws InvalidCastException. Expr.CompareTo checks both before calling. unitVar carries no
-  /// value.
+  /// throws InvalidCastException. Expr.CompareTo checks both before calling.
   /// </summary>
-  internal static int CompareSameTag(Expr @this, Expr obj, Unit unitVar) {
+  internal static int CompareSameTag(Expr @this, Expr obj) {
     switch (@this.Tag) {
       case 0:
       // The default label sends any unknown tag into the Int branch, where the cast would fail.
